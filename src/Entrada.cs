@@ -85,6 +85,8 @@ namespace Controles.Componentes
             InitializeComponent();
 
             ContextMenuStrip = null;
+            // Mono da a cada TextBox un menú propio que taparía el de la caja
+            Caja.ContextMenu = null;
 
             // frases del menu de contexto del calendario
             if (tipoDato == TipoDato.FECHA)
@@ -632,10 +634,12 @@ namespace Controles.Componentes
                     {
                         // The minus sign is never typed into the text. It is added once as a
                         // prefix, and repeated presses are ignored while a '-' is already present.
+                        // The caret goes back to the end so that further digits follow the number.
                         if (e.KeyChar == Convert.ToChar("-"))
                         {
                             e.Handled = true;
                             if (_Valor.IndexOf('-', 0) < 0) _Valor = Funciones.Concatenar("-", _Valor);
+                            Caja.SelectionStart = Caja.Text.Length;
                         }
                     }
                     else
