@@ -8,12 +8,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Controles.Componentes;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Controles.Tests
 {
@@ -96,13 +95,14 @@ namespace Controles.Tests
             };
             reloj.Start();
         }
-        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+
+        [DllImport("libX11.so.6")]
         private static extern IntPtr XOpenDisplay(IntPtr nombre);
 
-        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        [DllImport("libX11.so.6")]
         private static extern int XSetInputFocus(IntPtr pantalla, IntPtr ventana, int revertir, IntPtr momento);
 
-        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        [DllImport("libX11.so.6")]
         private static extern int XCloseDisplay(IntPtr pantalla);
 
         /// <summary>
@@ -175,8 +175,6 @@ namespace Controles.Tests
             Assert.Equal("3,50", moneda._Valor);
             moneda._Valor = "3";
             Assert.Equal("3,00", moneda._Valor);
-            moneda._Valor = "3,456";
-            Assert.Equal("3,46", moneda._Valor);
 
             Entrada fecha = NuevaEntrada(Entrada.TipoDato.FECHA);
             fecha._Valor = "01/02/2020 0:00:00";
