@@ -304,11 +304,14 @@ namespace Controles.Componentes
             set
             {
                 mayusculas = value;
-                // Only a true value changes CharacterCasing. Assigning false leaves the casing as
-                // it was.
+                // A true value sets upper case; false undoes it if upper case is still in force.
                 if (mayusculas)
                 {
                     Caja.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+                }
+                else if (Caja.CharacterCasing == CharacterCasing.Upper)
+                {
+                    Caja.CharacterCasing = CharacterCasing.Normal;
                 }
             }
 
@@ -330,6 +333,10 @@ namespace Controles.Componentes
                 {
                     Caja.CharacterCasing = CharacterCasing.Lower;
                 }
+                else if (Caja.CharacterCasing == CharacterCasing.Lower)
+                {
+                    Caja.CharacterCasing = CharacterCasing.Normal;
+                }
             }
         }
 
@@ -345,11 +352,7 @@ namespace Controles.Componentes
             set
             {
                 password = value;
-                if (password)
-                {
-                    Caja.PasswordChar = '*';
-                }
-
+                Caja.PasswordChar = (password) ? '*' : '\0';
             }
         }
 
@@ -413,6 +416,7 @@ namespace Controles.Componentes
                         break;
 
                     case TipoDato.FECHA:
+                        ContextMenuStrip = contextMenuStrip1;
                         // Ten characters fit dd/mm/aaaa exactly.
                         Caja.MaxLength = 10;
                         this.Width = 65;
@@ -469,9 +473,10 @@ namespace Controles.Componentes
             set
             {
                 obligatorio = value;
-                // The background colour is set on every assignment. Caja_Leave later picks the
-                // colour from the flag.
-                Caja.BackColor = System.Drawing.Color.LightYellow;
+                // Required fields are light yellow; otherwise the box goes back to white unless it
+                // is a key field, which stays yellow, as Caja_Leave does.
+                if (obligatorio) Caja.BackColor = System.Drawing.Color.LightYellow;
+                else if (!campoClave) Caja.BackColor = System.Drawing.Color.White;
             }
         }
 
@@ -501,11 +506,14 @@ namespace Controles.Componentes
                 campoClave = value;
                 // Key fields are marked with a yellow box and a bold font on both the box and the
                 // label, and the control width is set to 50.
-                Caja.BackColor = System.Drawing.Color.Yellow;
-                Font f = new System.Drawing.Font(this.Font, FontStyle.Bold);
-                Caja.Font = f;
-                etiqueta.Font = f;
-                this.Width = 50;
+                if (campoClave)
+                {
+                    Caja.BackColor = System.Drawing.Color.Yellow;
+                    Font f = new System.Drawing.Font(this.Font, FontStyle.Bold);
+                    Caja.Font = f;
+                    etiqueta.Font = f;
+                    this.Width = 50;
+                }
             }
         }
 
@@ -595,7 +603,7 @@ namespace Controles.Componentes
                     break;
                 case TipoDato.REAL:
                 case TipoDato.MONEDA:
-                    if (Char.IsDigit(e.KeyChar) || e.KeyChar == Convert.ToChar(",") || e.KeyChar == Convert.ToChar(".") || e.KeyChar == Convert.ToChar(Keys.Back))
+                    if (Char.IsDigit(e.KeyChar) || e.KeyChar == Convert.ToChar(",") || e.KeyChar == Convert.ToChar(".") || e.KeyChar == Convert.ToChar(Keys.Back) || (_RealNegativo && e.KeyChar == Convert.ToChar("-")))
                     {
                         // A typed '.' is rewritten to ',' so that both keys produce the comma
                         // separator that the rounding and padding code expects.
@@ -604,14 +612,17 @@ namespace Controles.Componentes
                             e.KeyChar = Convert.ToChar(",");
                             e.Handled = true;
                         }
+                        // With _RealNegativo the minus sign is added once as a prefix, as in
+                        // ENTERONEGATIVO; the box is written directly since "-" alone is no number.
                         if (e.KeyChar == Convert.ToChar("-"))
                         {
                             e.Handled = true;
-                            _Valor = Funciones.Concatenar("-", _Valor);
+                            if (_Valor.IndexOf('-', 0) < 0) Caja.Text = Funciones.Concatenar("-", _Valor);
+                            Caja.SelectionStart = Caja.Text.Length;
                         }
                         else
                         {
-                            e.Handled = _RealNegativo;
+                            e.Handled = false;
                         }
                     }
                     else
@@ -788,7 +799,7 @@ namespace Controles.Componentes
                             }
                         }
                     }
-                    else
+                    else if (_Decimales != 0)
                     {
                         texto = Funciones.Concatenar(texto, ",");
                         for (int i = 0; i < _Decimales; i++)
@@ -855,6 +866,7 @@ namespace Controles.Componentes
                 c.ShowDialog();
                 // A result of "-1" from the calendar leaves the current value unchanged.
                 if (c.Fecha != "-1") _Valor = c.Fecha;
+                c.Dispose();
             }
         }
 

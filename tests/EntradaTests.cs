@@ -123,6 +123,9 @@ namespace Controles.Tests
             Assert.Equal("-52", Teclea(NuevaEntrada(Entrada.TipoDato.ENTERONEGATIVO), "5-2-x,"));
             Assert.Equal("3,5", Teclea(NuevaEntrada(Entrada.TipoDato.REAL), "3.5a-"));
             Assert.Equal("3,5", Teclea(NuevaEntrada(Entrada.TipoDato.MONEDA), "3,x5"));
+            Entrada realNegativo = NuevaEntrada(Entrada.TipoDato.REAL);
+            realNegativo._RealNegativo = true;
+            Assert.Equal("-3,5", Teclea(realNegativo, "3-.5-"));
             Assert.Equal("12/03", Teclea(NuevaEntrada(Entrada.TipoDato.FECHA), "12/a03-"));
             Assert.Equal("a-.,/", Teclea(NuevaEntrada(Entrada.TipoDato.TEXTO), "a-.,/"));
         }
