@@ -307,7 +307,7 @@ namespace Controles.Componentes
                 // A true value sets upper case; false undoes it if upper case is still in force.
                 if (mayusculas)
                 {
-                    Caja.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+                    Caja.CharacterCasing = CharacterCasing.Upper;
                 }
                 else if (Caja.CharacterCasing == CharacterCasing.Upper)
                 {
@@ -475,8 +475,8 @@ namespace Controles.Componentes
                 obligatorio = value;
                 // Required fields are light yellow; otherwise the box goes back to white unless it
                 // is a key field, which stays yellow, as Caja_Leave does.
-                if (obligatorio) Caja.BackColor = System.Drawing.Color.LightYellow;
-                else if (!campoClave) Caja.BackColor = System.Drawing.Color.White;
+                if (obligatorio) Caja.BackColor = Color.LightYellow;
+                else if (!campoClave) Caja.BackColor = Color.White;
             }
         }
 
@@ -508,8 +508,8 @@ namespace Controles.Componentes
                 // label, and the control width is set to 50.
                 if (campoClave)
                 {
-                    Caja.BackColor = System.Drawing.Color.Yellow;
-                    Font f = new System.Drawing.Font(this.Font, FontStyle.Bold);
+                    Caja.BackColor = Color.Yellow;
+                    Font f = new Font(this.Font, FontStyle.Bold);
                     Caja.Font = f;
                     etiqueta.Font = f;
                     this.Width = 50;
@@ -517,7 +517,7 @@ namespace Controles.Componentes
             }
         }
 
-        public System.Drawing.Font _Fuente
+        public Font _Fuente
         {
             get { return Caja.Font; }
             set { Caja.Font = value; }
@@ -678,7 +678,7 @@ namespace Controles.Componentes
             }
             else
             {
-                Caja.BackColor = (_Obligatorio == true) ? Color.LightYellow : Color.White;
+                Caja.BackColor = (_Obligatorio) ? Color.LightYellow : Color.White;
             }
 
             // erroneos
@@ -701,8 +701,7 @@ namespace Controles.Componentes
                     // "12/<month>/<year>", "1203" gives "12/03/<year>", "12/03" gives
                     // "12/03/<year>", "120324" gives "12/03/2024", and "12032024" gives
                     // "12/03/2024".
-                    int cuantos = _Valor.Length;
-                    switch (cuantos)
+                    switch (_Valor.Length)
                     {
                         case 1:
                             string mesActual = Funciones.FormatoEntero(DateTime.Now.Month, 2);
